@@ -1,0 +1,7 @@
+namespace System.Windows.Media.DirectShow
+{
+    public interface IBasicVideo
+    {
+        Size VideoSize { get; }
+    }
+}

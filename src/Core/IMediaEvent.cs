@@ -1,0 +1,8 @@
+namespace System.Windows.Media.DirectShow
+{
+    public interface IMediaEvent
+    {
+        event EventHandler<MediaEventArgs> EventNotified;
+        void NotifyEvent(MediaEventArgs e);
+    }
+}

@@ -1,0 +1,6 @@
+namespace System.Windows.Media.DirectShow
+{
+    public interface IMediaObject
+    {
+    }
+}

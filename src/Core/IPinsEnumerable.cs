@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace System.Windows.Media.DirectShow
+{
+    public interface IPinsEnumerable : IEnumerable<IPin>
+    {
+        IEnumerable<IPin> FindByDirection(PinDirection direction);
+        IPin FindByName(string name);
+    }
+}

@@ -1,0 +1,7 @@
+namespace System.Windows.Media.DirectShow
+{
+    public interface IUIElement
+    {
+        UIElement UIElement { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace System.Windows.Media.DirectShow
+{
+    public interface IUnknown
+    {
+        void AddRef();
+        void Release();
+    }
+}

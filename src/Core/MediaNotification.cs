@@ -1,0 +1,7 @@
+namespace System.Windows.Media.DirectShow
+{
+    public enum MediaNotification
+    {
+        Completed,
+    }
+}

@@ -1,0 +1,8 @@
+namespace System.Windows.Media.DirectShow
+{
+    public enum PinDirection
+    {
+        Input,
+        Output,
+    }
+}

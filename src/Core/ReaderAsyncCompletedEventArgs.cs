@@ -1,0 +1,6 @@
+namespace System.Windows.Media.DirectShow
+{
+    public class ReaderAsyncCompletedEventArgs : EventArgs
+    {
+    }
+}
