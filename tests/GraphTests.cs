@@ -66,6 +66,14 @@ public class GraphTests
     }
 
     [Fact]
+    public void MediaTypeComparesWithNull()
+    {
+        MediaType none = null;
+        Assert.False(none == MediaMajorTypes.Audio);
+        Assert.True(none != MediaMajorTypes.Audio);
+    }
+
+    [Fact]
     public void WriteToStreamCopiesOnlyTheLengthAsked()
     {
         var target = new MemoryStream();

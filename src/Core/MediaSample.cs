@@ -57,10 +57,10 @@ namespace System.Windows.Media.DirectShow
 
         void IUnknown.Release()
         {
-            Interlocked.Decrement(ref counter);
-            if (counter == 0)
+            int count = Interlocked.Decrement(ref counter);
+            if (count == 0)
                 allocator.ReleaseBuffer(this);
-            else if (counter < 0)
+            else if (count < 0)
                 throw new InvalidOperationException();
         }
 

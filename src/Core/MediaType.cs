@@ -25,12 +25,12 @@ namespace System.Windows.Media.DirectShow
 
         public static bool operator == (MediaType m, MediaType m2)
         {
-            return m.Equals(m2);
+            return Equals(m, m2);
         }
 
         public static bool operator != (MediaType m, MediaType m2)
         {
-            return !m.Equals(m2);
+            return !Equals(m, m2);
         }
 
         public override bool Equals(object obj)

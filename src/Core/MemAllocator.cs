@@ -85,11 +85,13 @@ namespace System.Windows.Media.DirectShow
                 {
                     lock (this)
                     {
-                        sampleEvent.Reset();
-                        sample = samples.Dequeue();
+                        if (samples.Count > 0)
+                            sample = samples.Dequeue();
+                        if (samples.Count == 0)
+                            sampleEvent.Reset();
                     }
 
-                    if (sample.Data == null)
+                    if (sample != null && sample.Data == null)
                     {
                         sample.Length = _properties.BufferSize;
                         sample.InitData();

@@ -40,8 +40,9 @@ namespace System.Windows.Media.DirectShow.Filters
 
         /// <summary>
         /// Runs the work items one at a time, in the order they were queued, off the caller's thread.
+        /// A work item dropped by Inactive runs its dropped action instead.
         /// </summary>
-        protected void QueueWork(WaitCallback callback)
+        protected void QueueWork(WaitCallback callback, Action dropped = null)
         {
             lock (this)
             {
@@ -50,6 +51,8 @@ namespace System.Windows.Media.DirectShow.Filters
                 {
                     if (queued == generation)
                         callback(null);
+                    else if (dropped != null)
+                        dropped();
                 });
             }
         }
@@ -70,7 +73,7 @@ namespace System.Windows.Media.DirectShow.Filters
                 {
                     sample.Release();
                 }
-            });
+            }, sample.Release);
         }
 
         public void DeliverEndOfStream()
