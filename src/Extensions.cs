@@ -36,13 +36,13 @@ namespace System.Windows.Media.DirectShow
 
         public static void WriteToStream(this IO.Stream source, IO.Stream target, int length, int bufferSize)
         {
-            int num;
+            int read;
             var buffer = new byte[bufferSize];
             int count = 0;
-            while ((num = source.Read(buffer, 0, Math.Min(bufferSize, length - count))) > 0)
+            while ((read = source.Read(buffer, 0, Math.Min(bufferSize, length - count))) > 0)
             {
-                count += num;
-                target.Write(buffer, 0, num);
+                count += read;
+                target.Write(buffer, 0, read);
             }
         }
 
