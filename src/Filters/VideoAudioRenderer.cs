@@ -137,7 +137,7 @@ namespace System.Windows.Media.DirectShow.Filters
                     mediaStreamSource.VideoRenderPin = videoRendererPin;
                     audioRendererPin.SetMediaStreamSource(mediaStreamSource);
                     videoRendererPin.SetMediaStreamSource(mediaStreamSource);
-                    mediaElement.SetSource((MediaStreamSource)mediaStreamSource);
+                    mediaElement.SetSource(mediaStreamSource);
                 }
                 if (mediaElement.CurrentState != MediaElementState.Playing)
                     mediaElement.Play();
